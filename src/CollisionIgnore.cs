@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; its lifecycle methods are empty.
+/// </summary>
+public class CollisionIgnore : MonoBehaviour
+{
+	public CollisionIgnore()
+	{
+	}
+
+	private void OnEnable()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

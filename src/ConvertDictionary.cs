@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state or behaviour beyond its constructor.
+/// </summary>
+internal class ConvertDictionary
+{
+	public ConvertDictionary()
+	{
+	}
+}

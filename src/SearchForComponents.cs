@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour beyond its constructor.
+/// </summary>
+public class SearchForComponents : MonoBehaviour
+{
+	public SearchForComponents()
+	{
+	}
+}
