@@ -407,8 +407,9 @@ public class LevelCameraScript : MonoBehaviour {
 	void LateUpdate () {
 		// Paused or in a cutscene, the wobble is frozen and the camera snaps to the target with no
 		// shake or zoom applied.
+		Vector3 t_position;
 		if (Time.timeScale <= 0.0f || UtilityManager.cutsceneActive) {
-			Vector3 t_position = target.transform.position;
+			t_position = target.transform.position;
 			if(centerOnLanes)
 				t_position.x = UtilityManager.GetLevel().layoutManager.LatestWall.RowXPos;
 			tr.position = new Vector3 (t_position.x + xWobbleOffset, t_position.y + yWobbleOffset + CurYOffset, tr.localPosition.z);
@@ -416,7 +417,7 @@ public class LevelCameraScript : MonoBehaviour {
 		}
 
 		//our target's position
-		Vector3 t_position = target.transform.position;
+		t_position = target.transform.position;
 		if(centerOnLanes)
 			t_position.x = UtilityManager.GetLevel().layoutManager.LatestWall.RowXPos;
 
@@ -445,9 +446,7 @@ public class LevelCameraScript : MonoBehaviour {
 				yWobbleOffset += (speedY * Time.smoothDeltaTime); //otherwise we move on in that direction
 			}
 		} else {
-			// The lower bound uses xExtent, not yExtent, so the vertical wobble range is -xExtent
-			// to yExtent (-0.5 to 1.0 with the defaults).
-			if(yWobbleOffset < -xExtent) {
+			if(yWobbleOffset < -yExtent) {
 				goingUp = true; // we passed our cap, so we're going up
 			} else {
 				yWobbleOffset -= (speedY * Time.smoothDeltaTime); //otherwise we move on in that direction
@@ -965,6 +964,10 @@ public class LevelCameraScript : MonoBehaviour {
 
 		StartCoroutine(_TriggerCameraZoomOverride(cameraTargetOffset, 12));
 		TriggerYOffsetReset_Pursuers();
+
+		bigParticleSpeed = bigDustParticles.startSpeed;
+		mediumParticleSpeed = mediumDustParticles.startSpeed;
+		smallParticleSpeed = smallDustParticles.startSpeed;
 
 		//Particle change
 		int count = bigDustParticles.particleCount;

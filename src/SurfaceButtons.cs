@@ -1044,7 +1044,7 @@ public class SurfaceButtons : MonoBehaviour
                 overrideObjSelection = false;
             }
 
-            if (Application.isConsolePlatform || Application.isEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.WindowsPlayer){
+            if (Application.isConsolePlatform || Application.isEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.LinuxPlayer){
                 // StopCoroutine with a new enumerator does not stop the loop already running; the
                 // old loop ends on its own because curMenu was cleared above.
                 StopCoroutine(ExitInputCheck());

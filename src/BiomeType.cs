@@ -1,0 +1,7 @@
+public enum BiomeType
+{
+	Centauri,
+	Calypso,
+	Loki,
+	Loki_Space
+}

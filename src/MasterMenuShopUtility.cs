@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// The shop menu: plays song previews, announcing them so the radio stays silent meanwhile, and
+/// opens and closes the purchase popup.
+/// </summary>
+public class MasterMenuShopUtility : MonoBehaviour {
+
+    public delegate void PreviewingMusic(bool active);
+    public static event PreviewingMusic OnPreviewingMusic;
+
+    public GameObject purchasePopUp;
+    public AudioSource previewAudio;
+
+    private bool previewing;
+
+    public void PreviewMusic(AudioClip clip){
+        previewAudio.clip = clip;
+        previewAudio.Play();
+        previewing = true;
+        if (OnPreviewingMusic != null){
+            OnPreviewingMusic(true);
+        }
+    }
+
+    public void RequestPurchase(){
+        purchasePopUp.SetActive(true);
+    }
+
+    public void ClosePurchasePopUp(){
+        purchasePopUp.SetActive(false);
+    }
+
+    void OnDestroy(){
+        if (previewing){
+            previewAudio.Stop();
+            if (OnPreviewingMusic != null){
+                OnPreviewingMusic(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MissionManager : MonoBehaviour {
+
+    public void LoadMission(string mission){
+        Application.LoadLevel(mission);
+    }
+}

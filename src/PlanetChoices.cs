@@ -1,0 +1,6 @@
+public enum PlanetChoices
+{
+    AlphaCentauri,
+    AlphaCalypso,
+    AlphaLoki
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShopStatusWrapper : MonoBehaviour {
+
+    public ShopStatusCheck currentModPreview;
+}

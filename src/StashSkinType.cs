@@ -1,0 +1,7 @@
+public enum StashSkinType
+{
+    Diver,
+    Buddy,
+    Music,
+    Map
+}

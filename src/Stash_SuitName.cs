@@ -1,0 +1,6 @@
+public enum Stash_SuitName
+{
+    Centauri,
+    Calypso,
+    Loki
+}
