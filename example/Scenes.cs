@@ -31,10 +31,11 @@ public static class Scenes
 
     static Sprite Art(string name) { return Host.Asset<Sprite>(name); }
 
-    // Toggles in one group, navigation in a loop.
-    static Toggle[] Row(Transform parent, params string[] names)
+    // Toggles in one group, navigation in a loop. Tabs switch off when pressed again; planets stay on.
+    static Toggle[] Row(Transform parent, bool allowSwitchOff, params string[] names)
     {
         ToggleGroup group = parent.gameObject.AddComponent<ToggleGroup>();
+        group.allowSwitchOff = allowSwitchOff;
         Toggle[] row = new Toggle[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
@@ -106,7 +107,7 @@ public static class Scenes
         sb.currentStarStuff2 = Add<Text>("StarStuffPhone", sb.oreWindowPhone.transform);
         sb.currentStarStuff3D2 = Add<Text>("StarStuffPhone3D", sb.oreWindowPhone.transform);
 
-        Toggle[] tabs = Row(Obj("Tabs", ui).transform, "Story", "Arcade", "Stash", "Shop", "Prefs", "Exit", "BuyMore");
+        Toggle[] tabs = Row(Obj("Tabs", ui).transform, true, "Story", "Arcade", "Stash", "Shop", "Prefs", "Exit", "BuyMore");
         sb.toggleMenuMid_story = tabs[0];
         sb.toggleMenuMid_arcade = tabs[1];
         sb.toggleMenuMid_stash = tabs[2];
@@ -129,7 +130,7 @@ public static class Scenes
         sb.animatorBuyMore = tabs[6].gameObject.AddComponent<Animator>();
         sb.buyMore_imagePrompt = Obj("BuyMorePrompt", ui, false);
 
-        Toggle[] planets = Row(Obj("Planets", ui).transform, "Centauri", "Calypso", "Loki");
+        Toggle[] planets = Row(Obj("Planets", ui).transform, false, "Centauri", "Calypso", "Loki");
         sb.toggleCentauri = planets[0];
         sb.toggleCalypso = planets[1];
         sb.toggleLoki = planets[2];

@@ -11,6 +11,14 @@ public class DiveTests : GameTest
 
     static void Event(string message) { Named("PlayerAnimation").SendMessage(message); }
 
+    static void Pursued(LevelCameraScript cam, Intensity intensity)
+    {
+        Diver.Pursuers.Add(new Player.PlayerPursuitFactor { intensity = intensity });
+        cam.TriggerZoomReset();
+        cam.TriggerYOffsetReset();
+        Host.Frames(180);
+    }
+
     [Fact]
     public void D1_CameraStartsOverTheMiddleLaneFollowsThePlayerAndFramesItForItsPursuers()
     {
@@ -20,10 +28,7 @@ public class DiveTests : GameTest
         Assert.InRange(ViewY(Diver), 0.77f, 0.83f);
 
         Diver.transform.position += new Vector3(5f, -40f, 0f);
-        Diver.Pursuers.Add(new Player.PlayerPursuitFactor { intensity = Intensity.High });
-        cam.TriggerZoomReset();
-        cam.TriggerYOffsetReset();
-        Host.Frames(180);
+        Pursued(cam, Intensity.High);
         Assert.Equal(50f, Size);
         Assert.InRange(ViewY(Diver), 0.27f, 0.33f);
         Assert.InRange(cam.transform.position.x - Diver.transform.position.x, -0.6f, 0.6f);
@@ -34,16 +39,10 @@ public class DiveTests : GameTest
     {
         LevelCameraScript cam = Dive();
         Host.Frames(60);
-        Diver.Pursuers.Add(new Player.PlayerPursuitFactor { intensity = Intensity.Low });
-        cam.TriggerZoomReset();
-        cam.TriggerYOffsetReset();
-        Host.Frames(120);
+        Pursued(cam, Intensity.Low);
         Assert.Equal(40f, Size);
         Assert.InRange(ViewY(Diver), 0.72f, 0.78f);
-        Diver.Pursuers.Add(new Player.PlayerPursuitFactor { intensity = Intensity.Medium });
-        cam.TriggerZoomReset();
-        cam.TriggerYOffsetReset();
-        Host.Frames(120);
+        Pursued(cam, Intensity.Medium);
         Assert.Equal(45f, Size);
         Assert.InRange(ViewY(Diver), 0.47f, 0.53f);
 
@@ -62,8 +61,8 @@ public class DiveTests : GameTest
         {
             Host.Frame();
             float wobble = cam.transform.position.y - Diver.transform.position.y - cam.CurYOffset;
-            low = Mathf.Min(low, wobble);
-            high = Mathf.Max(high, wobble);
+            low = System.Math.Min(low, wobble);
+            high = System.Math.Max(high, wobble);
         }
         Assert.InRange(low, -1.02f, -0.98f);
         Assert.InRange(high, 0.98f, 1.02f);

@@ -288,6 +288,8 @@ public class MenuTests : GameTest
         SurfaceButtons sb = Menu();
         Click("Stash");
         Host.Frames(2);
+        EventSystem.current.SetSelectedGameObject(Named("SuitGold"));
+        Host.Frame();
         Host.Press("Submit");
         Host.Frame();
         Click("SuitGold");

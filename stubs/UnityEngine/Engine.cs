@@ -137,7 +137,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in Host.All<Camera>())
+                foreach (Camera c in Host.All(typeof(Camera)))
                     if (c.enabled && c.gameObject.CompareTag("MainCamera")) return c;
                 return null;
             }

@@ -122,16 +122,15 @@ namespace UnityEngine
             return true;
         }
 
-        internal static IEnumerable<T> All<T>()
+        internal static IEnumerable<Component> All(Type type)
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy && go.GetComponent<T>() is T c) yield return c;
+                if (go.activeInHierarchy && go.GetComponent(type) is Component c) yield return c;
         }
 
         internal static Object Find(Type type)
         {
-            foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy && go.GetComponent(type) is Component c) return c;
+            foreach (Component c in All(type)) return c;
             return null;
         }
 
@@ -237,13 +236,18 @@ namespace UnityEngine
 
         internal static bool LevelPending { get { return pendingLevel != null; } }
 
-        /// <summary>Replaces the scene's objects with the named level's, built by SceneBuilder.</summary>
-        public static void LoadLevel(string name)
+        static void Clear()
         {
             pendingLevel = null;
             destroys.Clear();
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null) DestroyNow(go, false);
+        }
+
+        /// <summary>Replaces the scene's objects with the named level's, built by SceneBuilder.</summary>
+        public static void LoadLevel(string name)
+        {
+            Clear();
             Level = name;
             Print("Level loaded: " + name);
             Build(() => { SceneBuilder(name); return 0; });
@@ -252,10 +256,7 @@ namespace UnityEngine
         /// <summary>Empties the scene, the saved prefs, the input and the clock.</summary>
         public static void Reset()
         {
-            pendingLevel = null;
-            destroys.Clear();
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go, false);
+            Clear();
             PlayerPrefs.DeleteAll();
             held.Clear();
             pressed.Clear();
@@ -279,14 +280,11 @@ namespace UnityEngine
         public static void Click(GameObject go)
         {
             pressed["mouse0"] = 1f;
+            EventSystems.PointerEventData pointer = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
             foreach (Component c in go.components.ToArray())
-            {
-                if (c is UI.Selectable s) s.OnPointerDown(new EventSystems.PointerEventData(EventSystems.EventSystem.current));
-            }
+                if (c is UI.Selectable s) s.OnPointerDown(pointer);
             foreach (Component c in go.components.ToArray())
-            {
-                if (c is EventSystems.IPointerClickHandler h) h.OnPointerClick(new EventSystems.PointerEventData(EventSystems.EventSystem.current));
-            }
+                if (c is EventSystems.IPointerClickHandler h) h.OnPointerClick(pointer);
         }
 
         /// <summary>Sends OnCollisionEnter2D to the object for a hit by the other.</summary>
@@ -304,26 +302,24 @@ namespace UnityEngine
         /// <summary>Sets a field or property by name, private ones too, as the inspector does.</summary>
         public static void Set(object target, string member, object value)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                FieldInfo fi = t.GetField(member, f);
-                if (fi != null) { fi.SetValue(target, value); return; }
-                PropertyInfo pi = t.GetProperty(member, f);
-                if (pi != null) { pi.SetValue(target, value); return; }
-            }
-            throw new MissingMemberException(target.GetType().Name, member);
+            MemberInfo m = Member(target.GetType(), member);
+            if (m is FieldInfo f) f.SetValue(target, value);
+            else ((PropertyInfo)m).SetValue(target, value);
         }
 
         internal static Type MemberType(Type type, string member)
         {
+            MemberInfo m = Member(type, member);
+            return m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
+        }
+
+        static MemberInfo Member(Type type, string member)
+        {
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = type; t != null; t = t.BaseType)
             {
-                BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                FieldInfo fi = t.GetField(member, f);
-                if (fi != null) return fi.FieldType;
-                PropertyInfo pi = t.GetProperty(member, f);
-                if (pi != null) return pi.PropertyType;
+                MemberInfo m = (MemberInfo)t.GetField(member, flags) ?? t.GetProperty(member, flags);
+                if (m != null) return m;
             }
             throw new MissingMemberException(type.Name, member);
         }

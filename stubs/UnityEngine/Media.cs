@@ -77,9 +77,20 @@ namespace UnityEngine
         }
 
         Particle[] particles = new Particle[0];
+        float playback = 1f;
 
         public float startSpeed;
-        public float playbackSpeed = 1f;
+
+        /// <summary>Printed when it changes.</summary>
+        public float playbackSpeed
+        {
+            get { return playback; }
+            set
+            {
+                if (playback != value) Host.Print(name + ": playback " + value);
+                playback = value;
+            }
+        }
         public bool isPlaying { get; private set; } = true;
 
         public int particleCount { get { return particles.Length; } }

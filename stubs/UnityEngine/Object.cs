@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj, float t = 0f) { Host.QueueDestroy(obj, t); }
 
         public static Object Instantiate(Object original)

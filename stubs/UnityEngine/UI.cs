@@ -107,19 +107,27 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Raises onValueChanged only on a change; the group turns the others off first.</summary>
+        /// <summary>
+        /// Raises onValueChanged only on a change; the group turns the others off first, and keeps
+        /// its toggle on unless it allows switching off.
+        /// </summary>
         public bool isOn
         {
             get { return on; }
             set
             {
-                if (on == value) return;
+                if (on == value || !value && _group != null && !_group.allowSwitchOff) return;
                 if (value && _group != null)
                     foreach (Toggle t in _group.toggles.ToArray())
-                        if (t != this) t.isOn = false;
-                on = value;
-                onValueChanged.Invoke(value);
+                        if (t != this && t.on) t.Set(false);
+                Set(value);
             }
+        }
+
+        void Set(bool value)
+        {
+            on = value;
+            onValueChanged.Invoke(value);
         }
 
         public void OnPointerClick(PointerEventData eventData)
@@ -131,6 +139,8 @@ namespace UnityEngine.UI
     public class ToggleGroup : MonoBehaviour
     {
         internal readonly List<Toggle> toggles = new List<Toggle>();
+
+        public bool allowSwitchOff;
     }
 
     public class Button : Selectable, IPointerClickHandler

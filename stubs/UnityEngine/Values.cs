@@ -19,7 +19,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
@@ -27,7 +26,6 @@ namespace UnityEngine
 
         public override bool Equals(object o) { return o is Vector2 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -35,7 +33,6 @@ namespace UnityEngine
         public float x, y, z;
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0f) { }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 
@@ -65,7 +62,6 @@ namespace UnityEngine
 
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     /// <summary>A rotation kept as its Euler angles, each in 0..360.</summary>
@@ -91,8 +87,6 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
