@@ -44,12 +44,13 @@ namespace UnityEngine
         public static void Quit() { Host.Print("Quit"); }
     }
 
-    /// <summary>Kept in memory; the host saves them to File when it sets one.</summary>
+    /// <summary>Kept in memory; saved to File only when the host sets one through Load.</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
 
-        public static string File;
+        /// <summary>Host side, stand-in only: the file Load read and Save writes.</summary>
+        public static string File { get; private set; }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -77,6 +78,7 @@ namespace UnityEngine
             System.IO.File.WriteAllLines(File, lines);
         }
 
+        /// <summary>Host side, stand-in only: reads the saved prefs, and saves to that file from now on.</summary>
         public static void Load(string file)
         {
             File = file;
