@@ -74,3 +74,11 @@ public sealed class Heard : IDisposable
         Player_Control.OnCancel -= Cancel;
     }
 }
+
+static class TransformExtensions
+{
+    public static IEnumerable<Transform> Cast(this Transform t)
+    {
+        foreach (Transform child in t) yield return child;
+    }
+}

@@ -435,11 +435,3 @@ public class MenuTests : GameTest
         Assert.Contains(Named("Buddy").GetComponent<Text>().text, Named("Buddy").GetComponent<BuddyTextGenerator>().BuddyText);
     }
 }
-
-static class TransformExtensions
-{
-    public static IEnumerable<Transform> Cast(this Transform t)
-    {
-        foreach (Transform child in t) yield return child;
-    }
-}

@@ -221,7 +221,8 @@ namespace UnityEngine
                     if (!b.destroyed && r.tick < tick && r.wait is WaitForEndOfFrame && b.routines.Contains(r)) Resume(b, r);
             foreach (PendingDestroy d in destroys.ToArray())
                 if (d.due <= Time.time) { destroys.Remove(d); DestroyNow(d.target, true); }
-            if (Camera.main != null) Camera.main.Show();
+            Camera main = Camera.main;
+            if (main != null) main.Show();
             Input.down.Clear();
             Input.touches.Clear();
             if (pendingLevel != null) LoadLevel(pendingLevel);
