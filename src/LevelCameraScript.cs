@@ -590,8 +590,8 @@ public class LevelCameraScript : MonoBehaviour {
 
 	public void TriggerZoomReset()
 	{
-		StartCoroutine(_TriggerCameraZoomOverride(cameraTargetOffset, 12, true));
 		zoomResizeOverride = false;
+		StartCoroutine(_TriggerCameraZoomOverride(cameraTargetOffset, 12, true));
 		yPositionOverride = false;
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The shop menu: plays song previews, announcing them so the radio stays silent meanwhile, and
@@ -23,8 +24,13 @@ public class MasterMenuShopUtility : MonoBehaviour {
         }
     }
 
+    // Opens the popup only for the chosen item while it is still available.
     public void RequestPurchase(){
-        purchasePopUp.SetActive(true);
+        foreach (ShopStatusCheck s in GetComponentsInChildren<ShopStatusCheck>()){
+            if (s.GetComponent<Toggle>().isOn && s.Available){
+                purchasePopUp.SetActive(true);
+            }
+        }
     }
 
     public void ClosePurchasePopUp(){

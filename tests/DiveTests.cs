@@ -222,6 +222,9 @@ public class DiveTests : GameTest
         cam.TriggerCameraZoomOverride_BiomeShift(36f, 30f);
         Host.Frames(30);
         Assert.Equal(36f, Size);
+        cam.TriggerZoomReset();
+        Host.Frames(120);
+        Assert.Equal(28f, Size);
         cam.TriggerYOffsetOverride(-5f);
         Host.Frames(120);
         Assert.Equal(-5f, cam.CurYOffset);

@@ -223,6 +223,20 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void Shop_BuyOpensNoPopupWithNothingChosenOrForAnOwnedItem()
+    {
+        UtilityManager.RegisterPurchase("ShopItem.Music.Red1");
+        Menu();
+        Click("Shop");
+        Host.Frame();
+        Click("Buy");
+        Assert.False(Named("PurchasePopUp").activeSelf);
+        Click("SongRed1");
+        Click("Buy");
+        Assert.False(Named("PurchasePopUp").activeSelf);
+    }
+
+    [Fact]
     public void Shop_AMapRunsTheUnlockPopupAndItsPlanetBecomesSelectable()
     {
         UtilityManager.SetCurrentStarStuff(500);
