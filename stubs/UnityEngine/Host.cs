@@ -280,6 +280,7 @@ namespace UnityEngine
         /// <summary>A pointer press and click on the object, as the event system sends them.</summary>
         public static void Click(GameObject go)
         {
+            if (!go.activeInHierarchy) return;
             pressed["mouse0"] = 1f;
             EventSystems.PointerEventData pointer = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
             foreach (Component c in go.components.ToArray())
