@@ -42,6 +42,7 @@ public class SurfaceButtons : MonoBehaviour
     public GameObject menusWrapper;
     public GameObject settingsMenu;
     private GameObject curMenu;
+    private IEnumerator exitInputCheck;
     [Header("Misc Objects")]
     public GameObject settingsPC;
     public GameObject settingsPhone;
@@ -1045,10 +1046,12 @@ public class SurfaceButtons : MonoBehaviour
             }
 
             if (Application.isConsolePlatform || Application.isEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.LinuxPlayer){
-                // StopCoroutine with a new enumerator does not stop the loop already running; the
-                // old loop ends on its own because curMenu was cleared above.
-                StopCoroutine(ExitInputCheck());
-                StartCoroutine(ExitInputCheck());
+                // The loop of the menu just replaced is stopped, so only one loop reads the input.
+                if (exitInputCheck!=null){
+                    StopCoroutine(exitInputCheck);
+                }
+                exitInputCheck = ExitInputCheck();
+                StartCoroutine(exitInputCheck);
             }
         }
     }
@@ -1181,6 +1184,7 @@ public class SurfaceButtons : MonoBehaviour
 
     private void HideBuyMore(){
         if (curMenu!=null && curMenuType == MenuType.BuyMore){
+            curMenuType = MenuType.NULL;
             TriggerMenu(null);
         }
     }
@@ -1256,7 +1260,7 @@ public class SurfaceButtons : MonoBehaviour
 
     private void CheckDiveMenuInput(){
         if (Input.GetButtonDown("Submit")){
-            UIStoryOption option = EventSystem.current.currentSelectedGameObject.GetComponent<UIStoryOption>();
+            UIStoryOption option = EventSystem.current.currentSelectedGameObject!=null ? EventSystem.current.currentSelectedGameObject.GetComponent<UIStoryOption>() : null;
             // && binds before ||, so in Arcade any Submit starts the dive, while in Story it needs
             // an unlocked option.
             if (option!=null && option.lockImage.enabled==false || curMenuType==MenuType.Arcade){
@@ -1282,7 +1286,7 @@ public class SurfaceButtons : MonoBehaviour
 
     private void CheckStashMenuInput(){
         if (Input.GetButtonDown("Submit")){
-            StashToggle t = EventSystem.current.currentSelectedGameObject.GetComponent<StashToggle>();
+            StashToggle t = EventSystem.current.currentSelectedGameObject!=null ? EventSystem.current.currentSelectedGameObject.GetComponent<StashToggle>() : null;
             if (t!=null){
                 Image img = t.GetComponent<Image>();
                 if (img!=null && img.sprite == t.defaultImage){
@@ -1294,7 +1298,7 @@ public class SurfaceButtons : MonoBehaviour
 
     private void CheckShopMenuInput(MasterMenuShopUtility shopUtil){
         if (Input.GetButtonDown("Submit") && shopUtil!=null){
-            ShopStatusCheck s = EventSystem.current.currentSelectedGameObject.GetComponent<ShopStatusCheck>();
+            ShopStatusCheck s = EventSystem.current.currentSelectedGameObject!=null ? EventSystem.current.currentSelectedGameObject.GetComponent<ShopStatusCheck>() : null;
             if (s!=null){
                 if (s.Available){
                     shopUtil.RequestPurchase();
@@ -1310,7 +1314,7 @@ public class SurfaceButtons : MonoBehaviour
     private bool CheckMenuExit(){
         if (Input.GetButtonDown("Cancel") || Input.GetButtonDown("CancelMenu") || ((Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer) && Input.GetButtonDown("CancelMac")) || ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.LinuxPlayer) && Input.GetButtonDown("CancelPC")) ){
 
-            if (EventSystem.current.currentSelectedGameObject.CompareTag("CodeIgnore")){
+            if (EventSystem.current.currentSelectedGameObject!=null && EventSystem.current.currentSelectedGameObject.CompareTag("CodeIgnore")){
                 return false;
             }
  
@@ -1456,7 +1460,7 @@ public class SurfaceButtons : MonoBehaviour
                             }
                         }
                     }
-                    else if (Input.GetButtonDown("LeftTrigger2") || ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer) && Input.GetAxisRaw("Shoulder2Windows") > 0f && Input.GetAxisRaw("Shoulder2Windows") != lastLTrigger) || ((Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer) && Input.GetAxisRaw("LeftShoulder2Mac") > -1f && Input.GetAxisRaw("LeftShoulder2Mac") != lastLTrigger) || (Application.platform == RuntimePlatform.LinuxPlayer && Input.GetAxisRaw("LeftShoulder2Linux") > -1f && Input.GetAxisRaw("LeftShoulder2Linux") != lastLTrigger)) {
+                    else if (Input.GetButtonDown("LeftTrigger2") || ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer) && Input.GetAxisRaw("Shoulder2Windows") > 0f && lastLTrigger <= 0f) || ((Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer) && Input.GetAxisRaw("LeftShoulder2Mac") > 0f && lastLTrigger <= 0f) || (Application.platform == RuntimePlatform.LinuxPlayer && Input.GetAxisRaw("LeftShoulder2Linux") > 0f && lastLTrigger <= 0f)) {
                         if (currentMainMenuSelection != null){
 
                             // Moving left onto the exit tab closes the open menu first, with
@@ -1494,7 +1498,7 @@ public class SurfaceButtons : MonoBehaviour
                             }
                         }
                     }
-                    else if (Input.GetButtonDown("RightTrigger2") || ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer) && Input.GetAxisRaw("Shoulder2Windows") < 0f && Input.GetAxisRaw("Shoulder2Windows") != lastLTrigger) || ((Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer) && Input.GetAxisRaw("RightShoulder2Mac") > -1f && Input.GetAxisRaw("RightShoulder2Mac") != lastRTrigger) ) {
+                    else if (Input.GetButtonDown("RightTrigger2") || ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer) && Input.GetAxisRaw("Shoulder2Windows") < 0f && lastLTrigger >= 0f) || ((Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.LinuxPlayer) && Input.GetAxisRaw("RightShoulder2Mac") > 0f && lastRTrigger <= 0f) ) {
                         if (currentMainMenuSelection!=null){
                             if (currentMainMenuSelection.navigation.selectOnRight==toggleMenuMid_exit){
                                 Toggle tog = currentMainMenuSelection.GetComponent<Toggle>();

@@ -82,6 +82,22 @@ public class MenuTests : GameTest
         Click("Stash");
         Host.Frames(40);
         Assert.Equal(new[] { "Master Stash Menu CONSOLE(Clone)" }, Menus(sb));
+
+        EventSystem.current.SetSelectedGameObject(null);
+        Host.Press("Cancel");
+        Host.Frames(40);
+        Assert.Empty(Menus(sb));
+
+        // Only the new menu's input loop runs, so a Submit loads the first dive ever once: the tutorial.
+        Click("Arcade");
+        Host.Frame();
+        Click("Story");
+        Host.Frame();
+        Named("Lock2").GetComponent<Image>().enabled = false;
+        EventSystem.current.SetSelectedGameObject(Named("Mission2"));
+        Host.Press("Submit");
+        Host.Frame();
+        Assert.Equal("TutorialScene", Host.Level);
     }
 
     [Fact]
@@ -115,6 +131,11 @@ public class MenuTests : GameTest
             Host.Press("Submit");
             Host.Frames(2);
             Assert.Equal(Scenes.Menu, Host.Level);
+            GameObject selected = EventSystem.current.currentSelectedGameObject;
+            EventSystem.current.SetSelectedGameObject(null);
+            Host.Press("Submit");
+            Host.Frame();
+            EventSystem.current.SetSelectedGameObject(selected);
 
             Named("Lock2").GetComponent<Image>().enabled = false;
             Host.Press("Submit");
@@ -382,6 +403,12 @@ public class MenuTests : GameTest
         Assert.True(sb.toggleMenuMid_arcade.isOn);
         Assert.False(sb.toggleMenuMid_story.isOn);
         Assert.Equal(new[] { "Master Arcade Menu - Centauri CONSOLE STEAM LINUX(Clone)" }, Menus(sb));
+        // A trigger pressed down over several frames is one press.
+        Host.Hold("RightShoulder2Mac", 0.5f);
+        Host.Frame();
+        Host.Hold("RightShoulder2Mac", 1f);
+        Host.Frames(40);
+        Assert.True(sb.toggleMenuMid_stash.isOn);
 
         Host.Press("Retry");
         Host.Frame();
@@ -435,6 +462,11 @@ public class MenuTests : GameTest
         Host.Frame();
         Assert.Equal(new[] { "Master Menu BuyMore(Clone)" }, Menus(sb));
         sb.buyMore_toggle.isOn = false;
+        Host.Frames(40);
+        Assert.Empty(Menus(sb));
+        sb.buyMore_toggle.isOn = true;
+        Host.Frame();
+        sb.marketplace.OnMapPurchased(ShopItem_Map.CalypsoMap);
         Host.Frames(40);
         Assert.Empty(Menus(sb));
         Click("Exit");
