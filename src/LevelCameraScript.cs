@@ -298,6 +298,7 @@ public class LevelCameraScript : MonoBehaviour {
 
 	void SetScreenShakeListeners(bool active){
 		if(active){
+			SetScreenShakeListeners(false);
 			Player.OnDamaged += TriggerScreenShake;
 			Player.OnAttackHit += TriggerScreenShake;
 			Player.OnStatusChange += TriggerScreenShake;
@@ -388,14 +389,12 @@ public class LevelCameraScript : MonoBehaviour {
 		Player.OnTimeSlowdown -= SlowParticleTime;
 		Player.OnTimeReset -= ResetParticleTime;
 
-		// Unsubscribes only when the setting reads on now; removing a handler that was never added
-		// is harmless for C# events.
-		if(GetScreenShake()){
-			Player.OnDamaged -= TriggerScreenShake;
-			Player.OnAttackHit -= TriggerScreenShake;
-			Player.OnStatusChange -= TriggerScreenShake;
-			CavernBossGenerator.OnScreenShakeHit -= TriggerBigScreenShake;
-		}
+		// Unsubscribes whatever the setting reads now, as the setter subscribes on any platform;
+		// removing a handler that was never added is harmless for C# events.
+		Player.OnDamaged -= TriggerScreenShake;
+		Player.OnAttackHit -= TriggerScreenShake;
+		Player.OnStatusChange -= TriggerScreenShake;
+		CavernBossGenerator.OnScreenShakeHit -= TriggerBigScreenShake;
 
 		CavernEvent.OnEventStarted -= TriggerZoomResizeStart;
 		CavernEvent.OnEventFinished -= TriggerZoomResizeEnd;
@@ -578,7 +577,7 @@ public class LevelCameraScript : MonoBehaviour {
 
 	public void TriggerCameraZoomOverride(float size, float _speed = 15)
 	{
-		StartCoroutine(_TriggerCameraZoomOverride(size, 12, true));
+		StartCoroutine(_TriggerCameraZoomOverride(size, _speed, true));
 		zoomResizeOverride = true;
 	}
 
@@ -825,9 +824,8 @@ public class LevelCameraScript : MonoBehaviour {
 			}
 		}
 
-		// Compares against the base curY, not the current framing, so a pursuer change that lands
-		// back on curY starts no reframe.
-		if(tarY == curY)
+		// Compares against the current framing, so only a change of spot starts a reframe.
+		if(tarY == _enumTarYVal)
 			return;
 
 		StartCoroutine(_TriggerYOffsetOverride(true, tarY, false, -30, null));

@@ -239,7 +239,7 @@ public class Player_Control : MonoBehaviour {
             }
 
         //  Used to store last cached axis for transferring between modes
-        cachedXAxis = Input.GetAxisRaw("Gamepad_Windows_Horizontal");      
+        cachedXAxis = Application.platform == RuntimePlatform.LinuxPlayer ? Input.GetAxisRaw("Gamepad_Linux_Horizontal") : Input.GetAxisRaw("Gamepad_Windows_Horizontal");      
 
         //      ****    Down
         if ((Input.GetButtonDown("Vertical") && Input.GetAxisRaw("Vertical") < 0) ||    //  General Button Down, Axis Down
@@ -284,7 +284,7 @@ public class Player_Control : MonoBehaviour {
             }
 
         //  Used to store last cached axis for transferring between modes
-        cachedYAxis = Input.GetAxisRaw("Gamepad_Windows_Vertical");
+        cachedYAxis = Application.platform == RuntimePlatform.LinuxPlayer ? Input.GetAxisRaw("Gamepad_Linux_Vertical") : Input.GetAxisRaw("Gamepad_Windows_Vertical");
 
         //      ****    Cancel / Start
         if (Input.GetButtonDown("Cancel") ||                             //  General Start  
@@ -417,10 +417,9 @@ public class Player_Control : MonoBehaviour {
                         
                         else if (currentControlType == ControlType.Tap)                             //  TAP CONTROLS
                         {
-                            // Tap mode still takes vertical swipes for jump and slide, but with no
-                            // previousSwipe guard or anchor reset they fire on every moved frame
-                            // once past the threshold.
-                            if (newSwipe.y > 0)                                                     //  Up
+                            // Tap mode still takes vertical swipes for jump and slide, each once per
+                            // swipe through the same previousSwipe guard as swipe mode.
+                            if (newSwipe.y > 0 && newSwipe != previousSwipe)                        //  Up
                             {
                                 if (OnUp != null)
                                 {
@@ -428,13 +427,17 @@ public class Player_Control : MonoBehaviour {
                                     OnUp();                                                         //  Player_Jump and Player_Slide
                                 }
                             }
-                            else if (newSwipe.y < 0)                                                //  Down
+                            else if (newSwipe.y < 0 && newSwipe != previousSwipe)                   //  Down
                             {
                                 if (OnDown != null)
                                 {
                                     // if something is listening to OnDown
                                     OnDown();                                                       //  Player_Slide
                                 }
+                            }
+                            if (newSwipe != Vector2.zero)
+                            {
+                                previousSwipe = newSwipe;
                             }
                         }
                         

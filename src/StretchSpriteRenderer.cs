@@ -48,7 +48,7 @@ public class StretchSpriteRenderer : MonoBehaviour
 	protected void LateUpdate()
 	{
 		// Reapplied every frame, so changes to tileScale show up without calling Reset.
-		this.backgroundMeshRenderer.material.SetTextureScale("_MainTex", this.tileScale);
+		this.backgroundMeshRenderer.material.SetTextureScale(this.textureName, this.tileScale);
 		if (this.animate && this.textureToAnimate != null)
 		{
 			// Offsets wrap back to zero once they reach 1, which keeps them small while the
@@ -74,7 +74,7 @@ public class StretchSpriteRenderer : MonoBehaviour
 
 	private void OnEnable()
 	{
-		this.textureToAnimate.SetTextureScale("_MainTex", this.tileScale);
+		this.textureToAnimate.SetTextureScale(this.textureName, this.tileScale);
 	}
 
 	public void Reset(int x = 0, int y = 0)

@@ -32,6 +32,12 @@ public class DiveTests : GameTest
         Assert.Equal(50f, Size);
         Assert.InRange(ViewY(Diver), 0.27f, 0.33f);
         Assert.InRange(cam.transform.position.x - Diver.transform.position.x, -0.6f, 0.6f);
+
+        Host.Frames(60);
+        Diver.Pursuers.Clear();
+        cam.CurY = TargetY.Top;
+        Host.Frames(300);
+        Assert.InRange(ViewY(Diver), 0.77f, 0.83f);
     }
 
     [Fact]
@@ -120,6 +126,13 @@ public class DiveTests : GameTest
         Assert.Single(cam.GetComponentsInChildren<iTween>());
         Host.Frames(30);
         Assert.Null(cam.GetComponent<iTween>());
+
+        // Turned on again while on, then the level reloads: a hit shakes only the live camera, once.
+        LevelCameraScript.SetScreenShake(true);
+        Dive();
+        Host.Log.Clear();
+        Host.Collide(Diver.gameObject, Named("Hazard"));
+        Assert.Single(Host.Log.FindAll(line => line == "Warning: SHAKE"));
     }
 
     [Fact]
@@ -247,11 +260,16 @@ public class DiveTests : GameTest
             Host.Press("Gamepad_Linux_Vertical", 1f);
             Host.Frame();
             Assert.Equal(new[] { "Right", "Down", "Cancel", "Left", "Up" }, heard.All);
+            Host.Frame();
+            Host.Hold("Gamepad_Linux_Horizontal", -1f);
+            Host.Hold("Gamepad_Linux_Vertical", 1f);
+            Host.Frames(3);
+            Assert.Equal(new[] { "Right", "Down", "Cancel", "Left", "Up", "Left", "Up" }, heard.All);
 
             Diver.IsAlive = false;
             Host.Press("Horizontal", -1f);
             Host.Frame();
-            Assert.Equal(5, heard.All.Count);
+            Assert.Equal(7, heard.All.Count);
         }
     }
 
