@@ -7,10 +7,6 @@ using UnityEngine;
 /// </summary>
 public class AnimationUtility : MonoBehaviour
 {
-	public AnimationUtility()
-	{
-	}
-
 	public void ActivateObject()
 	{
 		this.gameObject.SetActive(true);

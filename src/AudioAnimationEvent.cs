@@ -19,10 +19,6 @@ public class AudioAnimationEvent : MonoBehaviour
 		AudioAnimationEvent.activeSounds = new List<AudioSource>();
 	}
 
-	public AudioAnimationEvent()
-	{
-	}
-
 	private void Awake()
 	{
 		// Holds one slot per clip so the loop-safe path can tell whether that clip already has a

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class CollisionIgnore : MonoBehaviour
 {
-	public CollisionIgnore()
-	{
-	}
-
 	private void OnEnable()
 	{
 	}

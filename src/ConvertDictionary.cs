@@ -1,9 +1,6 @@
 /// <summary>
-/// Holds no state or behaviour beyond its constructor.
+/// Holds no state or behaviour.
 /// </summary>
 internal class ConvertDictionary
 {
-	public ConvertDictionary()
-	{
-	}
 }

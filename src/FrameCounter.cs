@@ -5,7 +5,4 @@ using UnityEngine;
 /// </summary>
 public class FrameCounter : MonoBehaviour
 {
-	public FrameCounter()
-	{
-	}
 }

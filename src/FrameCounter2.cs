@@ -4,10 +4,6 @@ public class FrameCounter2 : MonoBehaviour
 {
 	private float deltaTime;
 
-	public FrameCounter2()
-	{
-	}
-
 	private void OnGUI()
 	{
 		int num = Screen.width;

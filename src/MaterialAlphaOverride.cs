@@ -7,10 +7,6 @@ public class MaterialAlphaOverride : MonoBehaviour
 
 	private Material[] materials;
 
-	public MaterialAlphaOverride()
-	{
-	}
-
 	private void Awake()
 	{
 		// Only direct children are visited, and each one must have a renderer.

@@ -8,10 +8,6 @@ public class ParticleLayer : MonoBehaviour
 	[SerializeField]
 	private int layerOrder;
 
-	public ParticleLayer()
-	{
-	}
-
 	private void Awake()
 	{
 		// The enum names are passed as strings, so each must exactly match a sorting layer defined

@@ -7,10 +7,6 @@ public class PlatformSpecificDestroyer : MonoBehaviour
 
 	public GameObject pcObject;
 
-	public PlatformSpecificDestroyer()
-	{
-	}
-
 	/// <summary>
 	/// Only the mobile object is removed; pcObject is left untouched.
 	/// </summary>

@@ -1,11 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds no behaviour beyond its constructor.
+/// Holds no behaviour.
 /// </summary>
 public class SearchForComponents : MonoBehaviour
 {
-	public SearchForComponents()
-	{
-	}
 }
