@@ -23,7 +23,7 @@ public class AudioAnimationEvent : MonoBehaviour
 	{
 		// Holds one slot per clip so the loop-safe path can tell whether that clip already has a
 		// playing object.
-		this.cachedClips = new GameObject[(int)this.clips.Length];
+		this.cachedClips = new GameObject[this.clips.Length];
 	}
 
 	private void PlayAudio(int selection)
@@ -35,7 +35,7 @@ public class AudioAnimationEvent : MonoBehaviour
 		}
 		// Out-of-range selections are clamped, e.g. 7 with three clips plays clip 2 and -1 plays
 		// clip 0.
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, (int)this.clips.Length - 1)]);
+		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localPosition = Vector3.zero;
 	}
@@ -47,7 +47,7 @@ public class AudioAnimationEvent : MonoBehaviour
 			Debug.LogError("No Audio Clips loaded!");
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, (int)this.clips.Length - 1)]);
+		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localPosition = Vector3.zero;
 	}
@@ -58,18 +58,18 @@ public class AudioAnimationEvent : MonoBehaviour
 	/// </summary>
 	private void PlayAudio_LoopSafe(int selection)
 	{
-		if ((int)this.clips.Length == 0)
+		if (this.clips.Length == 0)
 		{
 			Debug.LogError("No Audio Clips loaded!");
 			return;
 		}
 		// Clamped before indexing the cache, so a bad selection cannot run past either array.
-		selection = Mathf.Clamp(selection, 0, (int)this.clips.Length - 1);
+		selection = Mathf.Clamp(selection, 0, this.clips.Length - 1);
 		if (this.cachedClips[selection] != null)
 		{
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, (int)this.clips.Length - 1)]);
+		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localPosition = Vector3.zero;
 		this.cachedClips[selection] = gameObject;
@@ -82,7 +82,7 @@ public class AudioAnimationEvent : MonoBehaviour
 			Debug.LogError("No Audio Clips loaded!");
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, (int)this.clips.Length - 1)]);
+		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localPosition = Vector3.zero;
 	}

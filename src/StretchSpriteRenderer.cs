@@ -64,10 +64,9 @@ public class StretchSpriteRenderer : MonoBehaviour
 			this.uvOffset = this.uvOffset + this.uvAnimationRate * Time.deltaTime;
 			// Only the materials in this array are scrolled, not textureToAnimate itself, and
 			// every element must be non-null.
-			Material[] materialArray = this.texturesToAnimate;
-			for (int i = 0; i < (int)materialArray.Length; i++)
+			foreach (Material material in this.texturesToAnimate)
 			{
-				materialArray[i].mainTextureOffset = this.uvOffset;
+				material.mainTextureOffset = this.uvOffset;
 			}
 		}
 	}
@@ -83,8 +82,8 @@ public class StretchSpriteRenderer : MonoBehaviour
 		// reapplied.
 		if (x > 0 && y > 0)
 		{
-			this.tileScale.x = (float)x;
-			this.tileScale.y = (float)y;
+			this.tileScale.x = x;
+			this.tileScale.y = y;
 		}
 		this.OnEnable();
 	}
