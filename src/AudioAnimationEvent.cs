@@ -35,9 +35,9 @@ public class AudioAnimationEvent : MonoBehaviour
 		}
 		// Out-of-range selections are clamped, e.g. 7 with three clips plays clip 2 and -1 plays
 		// clip 0.
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject audioObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
+		audioObject.transform.parent = base.transform;
+		audioObject.transform.localPosition = Vector3.zero;
 	}
 
 	private void PlayAudioOnOwner(int selection)
@@ -47,9 +47,9 @@ public class AudioAnimationEvent : MonoBehaviour
 			Debug.LogError("No Audio Clips loaded!");
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject audioObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
+		audioObject.transform.parent = base.transform;
+		audioObject.transform.localPosition = Vector3.zero;
 	}
 
 	/// <summary>
@@ -69,10 +69,10 @@ public class AudioAnimationEvent : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		this.cachedClips[selection] = gameObject;
+		GameObject audioObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
+		audioObject.transform.parent = base.transform;
+		audioObject.transform.localPosition = Vector3.zero;
+		this.cachedClips[selection] = audioObject;
 	}
 
 	private void PlayAudio_Single(int selection)
@@ -82,8 +82,8 @@ public class AudioAnimationEvent : MonoBehaviour
 			Debug.LogError("No Audio Clips loaded!");
 			return;
 		}
-		GameObject gameObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject audioObject = AudioHelper.CreatePlayAudioObject_Mod(this.clips[Mathf.Clamp(selection, 0, this.clips.Length - 1)]);
+		audioObject.transform.parent = base.transform;
+		audioObject.transform.localPosition = Vector3.zero;
 	}
 }

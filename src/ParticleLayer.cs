@@ -3,7 +3,7 @@ using UnityEngine;
 public class ParticleLayer : MonoBehaviour
 {
 	[SerializeField]
-	private ParticleLayer.SortingLayers layerName;
+	private SortingLayers layerName;
 
 	[SerializeField]
 	private int layerOrder;
