@@ -5,7 +5,7 @@ using Xunit;
 public class ComponentTests : GameTest
 {
     [Fact]
-    public void C1_AnimationUtilityActivatesAndDeactivatesItselfOrItsParentAndSelfDestructs()
+    public void AnimationUtilityActivatesAndDeactivatesItselfOrItsParentAndSelfDestructs()
     {
         Dive();
         GameObject animated = Named("PlayerAnimation");
@@ -24,7 +24,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C2_AudioEventPlaysTheClampedClipUnderItsOwnerAndTheLoopSafeFormWaitsUntilItIsGone()
+    public void AudioEventPlaysTheClampedClipUnderItsOwnerAndTheLoopSafeFormWaitsUntilItIsGone()
     {
         Dive();
         GameObject owner = Named("PlayerAnimation");
@@ -48,7 +48,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C3_FrameCounterDrawsTheSmoothedFrameTimeAndFps()
+    public void FrameCounterDrawsTheSmoothedFrameTimeAndFps()
     {
         Dive();
         Host.Frames(120);
@@ -56,7 +56,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C4_MaterialAlphaOverrideSetsItsChildrensAlpha()
+    public void MaterialAlphaOverrideSetsItsChildrensAlpha()
     {
         Dive();
         Assert.Equal(0.5f, Named("FogNear").GetComponent<Renderer>().material.color.a);
@@ -64,7 +64,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C5_ParticleLayerSetsTheSortingLayer()
+    public void ParticleLayerSetsTheSortingLayer()
     {
         Dive();
         Assert.Equal("FarBG", Named("BigDust").GetComponent<Renderer>().sortingLayerName);
@@ -72,7 +72,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C6_PlatformSpecificDestroyerRemovesOnlyTheMobileObject()
+    public void PlatformSpecificDestroyerRemovesOnlyTheMobileObject()
     {
         Dive();
         Assert.Null(Named("TouchControls"));
@@ -80,7 +80,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void C7_StretchSpriteRendererAppliesTheTileScaleScrollsItsMaterialsAndResets()
+    public void StretchSpriteRendererAppliesTheTileScaleScrollsItsMaterialsAndResets()
     {
         Dive();
         Material material = Named("Background").GetComponent<MeshRenderer>().material;

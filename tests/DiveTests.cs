@@ -20,7 +20,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D1_CameraStartsOverTheMiddleLaneFollowsThePlayerAndFramesItForItsPursuers()
+    public void CameraStartsOverTheMiddleLaneFollowsThePlayerAndFramesItForItsPursuers()
     {
         LevelCameraScript cam = Dive();
         Assert.InRange(cam.transform.position.x, BaseLevelManager.CalculatedLane(2) - 0.5f, BaseLevelManager.CalculatedLane(2) + 0.5f);
@@ -75,7 +75,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D2_DashZoomsOutAndSpeedsTheDustAndASuperDashSlowsTheDustUntilItsCleanup()
+    public void DashZoomsOutAndSpeedsTheDustAndASuperDashSlowsTheDustUntilItsCleanup()
     {
         LevelCameraScript cam = Dive();
         Event("DashForward");
@@ -111,7 +111,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D3_TheShakeSettingIsStoredAndRewiredAtOnceAndAShakeDuringAShakeIsDropped()
+    public void TheShakeSettingIsStoredAndRewiredAtOnceAndAShakeDuringAShakeIsDropped()
     {
         LevelCameraScript cam = Dive();
         LevelCameraScript.SetScreenShake(false);
@@ -136,7 +136,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D4_FlipEasesTimeOutTurnsTheCameraFlipsTheMappingAndGivesInputBack()
+    public void FlipEasesTimeOutTurnsTheCameraFlipsTheMappingAndGivesInputBack()
     {
         LevelCameraScript cam = Dive();
         Player_Control control = UtilityManager.GetPlayerController();
@@ -171,7 +171,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D5_ScreenMappingAndScreenEdgesAreTheSameFlippedAndNot()
+    public void ScreenMappingAndScreenEdgesAreTheSameFlippedAndNot()
     {
         LevelCameraScript cam = Dive();
         Vector3 at = cam.transform.position;
@@ -190,7 +190,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D6_ACavernEventOverridesZoomAndFramingAndItsEndResetsBoth()
+    public void ACavernEventOverridesZoomAndFramingAndItsEndResetsBoth()
     {
         LevelCameraScript cam = Dive();
         Host.Frames(60);
@@ -215,7 +215,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D7_TheManualFramingCallsMoveTheSpotTheOffsetTheSpeedAndTheZoom()
+    public void TheManualFramingCallsMoveTheSpotTheOffsetTheSpeedAndTheZoom()
     {
         LevelCameraScript cam = Dive();
         Host.Frames(60);
@@ -244,7 +244,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D8_KeysAndTheLinuxStickGiveDirectionsAndCancel()
+    public void KeysAndTheLinuxStickGiveDirectionsAndCancel()
     {
         Dive();
         using (Heard heard = new Heard())
@@ -322,7 +322,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D9_AnimationEventsReachThePlayer()
+    public void AnimationEventsReachThePlayer()
     {
         Dive();
         ParticleSystem trail = new GameObject("Trail").AddComponent<ParticleSystem>();
@@ -347,7 +347,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void D10_AHazardKillsThePlayerAndShakesTheCameraUnlessInvincible()
+    public void AHazardKillsThePlayerAndShakesTheCameraUnlessInvincible()
     {
         LevelCameraScript cam = Dive();
         Diver.IsInvincible = true;

@@ -16,7 +16,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M1_TitleShowsOnFirstLaunchOnlyAndItsClickLogsInToTheStoreASecondLater()
+    public void TitleShowsOnFirstLaunchOnlyAndItsClickLogsInToTheStoreASecondLater()
     {
         SurfaceButtons sb = Menu();
         Click("1 Title Screen(Clone)");
@@ -33,7 +33,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_PlanetToggleSavesThePlanetSwapsTheSurfaceClosesTheMenuAndIsSelectedOnTheNextStart()
+    public void PlanetToggleSavesThePlanetSwapsTheSurfaceClosesTheMenuAndIsSelectedOnTheNextStart()
     {
         UtilityManager.RegisterPurchase("ShopItem.Map.CalypsoMap");
         SurfaceButtons sb = Menu();
@@ -60,7 +60,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_TabOpensItsMenuAndPressingItAgainCancelOrAnotherTabClosesIt()
+    public void TabOpensItsMenuAndPressingItAgainCancelOrAnotherTabClosesIt()
     {
         SurfaceButtons sb = Menu();
         Click("Stash");
@@ -101,7 +101,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_DiveOnThePlanetsFirstMissionShowsTheComicThenTheFirstDiveEverLoadsTheTutorial()
+    public void DiveOnThePlanetsFirstMissionShowsTheComicThenTheFirstDiveEverLoadsTheTutorial()
     {
         Menu();
         Click("Story");
@@ -149,7 +149,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_ArcadeDiveLoadsTheSelectedPlanetsEndlessDive()
+    public void ArcadeDiveLoadsTheSelectedPlanetsEndlessDive()
     {
         PlayerPrefs.SetInt("CurrentlySelectedPlanet", 1);
         Menu();
@@ -177,7 +177,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M6_RadioPlaysTheDefaultClipsThenEachPurchasedSongAndTurnsOffAfterTheLast()
+    public void RadioPlaysTheDefaultClipsThenEachPurchasedSongAndTurnsOffAfterTheLast()
     {
         UtilityManager.RegisterPurchase("ShopItem.Music.Red1");
         SurfaceButtons sb = Menu();
@@ -218,7 +218,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M7_AConfirmedSongIsRefusedWithoutStarStuffElseCostsItsPriceGoesOnTheRadioAndOpensTheStashOnIt()
+    public void AConfirmedSongIsRefusedWithoutStarStuffElseCostsItsPriceGoesOnTheRadioAndOpensTheStashOnIt()
     {
         SurfaceButtons sb = Menu();
         Click("Shop");
@@ -306,7 +306,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M8_ClickingAStashItemEquipsItAndTheNextStartRemembersIt()
+    public void ClickingAStashItemEquipsItAndTheNextStartRemembersIt()
     {
         UtilityManager.RegisterPurchase("ShopItem.Suit.Gold");
         SurfaceButtons sb = Menu();
@@ -339,7 +339,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M9_PendingUnlockCodesTwoThreeAndFourShowTheirPopupsAndUnlockThePlanet()
+    public void PendingUnlockCodesTwoThreeAndFourShowTheirPopupsAndUnlockThePlanet()
     {
         foreach (ShopItem_Map map in new[] { ShopItem_Map.CalypsoMap, ShopItem_Map.LokiMap, ShopItem_Map.GanymedeMap })
         {
@@ -386,7 +386,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M10_ShouldersStepThePlanetsTriggersStepTheTabsRetryPlaysTheRadioAndBuddyTriggerTalks()
+    public void ShouldersStepThePlanetsTriggersStepTheTabsRetryPlaysTheRadioAndBuddyTriggerTalks()
     {
         SurfaceButtons sb = Menu();
         Host.Press("RightTrigger1");
@@ -437,7 +437,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M11_TurningVfxOffHidesTheMenuEffectsAndTheDiveCameraEffectsAndIsLoadedAtStart()
+    public void TurningVfxOffHidesTheMenuEffectsAndTheDiveCameraEffectsAndIsLoadedAtStart()
     {
         SurfaceButtons sb = Menu();
         Click("Prefs");
@@ -455,7 +455,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M12_ExitQuitsAndTheBuyMoreTabOpensAndClosesItsMenu()
+    public void ExitQuitsAndTheBuyMoreTabOpensAndClosesItsMenu()
     {
         SurfaceButtons sb = Menu();
         sb.buyMore_toggle.isOn = true;
@@ -474,7 +474,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M13_ClickingTheBuddyShowsALineOfItsText()
+    public void ClickingTheBuddyShowsALineOfItsText()
     {
         Menu();
         Click("Buddy");
